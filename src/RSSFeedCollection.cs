@@ -117,7 +117,7 @@ namespace MediaRSSBuilder3
 					// Thumbnails are always JPEG and are named after the title, so the title must
 					// be a valid file name. Two items with the same title overwrite each other's
 					// files.
-					bmp.Save(mainPath+"\\Thumbs\\"+item.title()+"_thumb.jpg",System.Drawing.Imaging.ImageFormat.Jpeg);
+					bmp.Save(Path.Combine(mainPath,"Thumbs",item.title()+"_thumb.jpg"),System.Drawing.Imaging.ImageFormat.Jpeg);
 					
 					// The copy is re-encoded in the format its extension names, keeping the
 					// extension as written. For example, "b.PNG" titled "sunset" becomes
@@ -129,16 +129,16 @@ namespace MediaRSSBuilder3
 					{					
 						case ".JPG":
 						case ".JPEG":
-							bx.Save(mainPath+"\\Images\\"+item.title()+Path.GetExtension(item.localPath()),System.Drawing.Imaging.ImageFormat.Jpeg);
+							bx.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Jpeg);
 							break;
 						case ".GIF":
-							bx.Save(mainPath+"\\Images\\"+item.title()+Path.GetExtension(item.localPath()),System.Drawing.Imaging.ImageFormat.Gif);
+							bx.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Gif);
 							break;
 						case ".PNG":
-							bx.Save(mainPath+"\\Images\\"+item.title()+Path.GetExtension(item.localPath()),System.Drawing.Imaging.ImageFormat.Png);
+							bx.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Png);
 							break;
 						case ".BMP":
-							bx.Save(mainPath+"\\Images\\"+item.title()+Path.GetExtension(item.localPath()),System.Drawing.Imaging.ImageFormat.Bmp);
+							bx.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Bmp);
 							break;
                         default:
                             break;
