@@ -22,6 +22,7 @@ namespace MediaRSSBuilder3
 		/// </summary>
 		internal void AddPhotos(string[] files)
 		{
+			photoList_.BeginUpdate();
 			foreach (string path in files)
 			{
 				string title = Path.GetFileName(path);
@@ -30,6 +31,7 @@ namespace MediaRSSBuilder3
 				collection_.addItem(item);
 				photoList_.Items.Add(item, true);
 			}
+			photoList_.EndUpdate();
 		}
 
 		internal void RemovePhoto()
