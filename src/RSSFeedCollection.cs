@@ -110,6 +110,7 @@ namespace MediaRSSBuilder3
                 g.PixelOffsetMode = PixelOffsetMode.HighQuality;
                 g.CompositingQuality = CompositingQuality.HighQuality;
 				g.DrawImage(pic,0,0,pbox.Width,pbox.Height);
+				g.Dispose();
 				// The placeholder photo is matched by a substring of its path. It gets no
 				// thumbnail or copy but still advances the progress bar.
 				if (!item.localPath().Contains("NoImageFound.jpg"))
@@ -143,15 +144,18 @@ namespace MediaRSSBuilder3
                         default:
                             break;
 					}
+					bx.Dispose();
 				}
+				bmp.Dispose();
+				pic.Dispose();
+				pbox.Dispose();
 				p.PerformStep();
 			}			
 			return true;
 		}
 
 		/// <summary>
-		/// Overwrites photos.rss in the given folder. Channel and item text is written as given, so
-		/// it must already be valid XML text.
+		/// Overwrites photos.rss in the given folder. Channel and item text is escaped for XML.
 		/// </summary>
 		public bool CreateRSSFile(string path,bool isNew)
 		{
@@ -164,29 +168,28 @@ namespace MediaRSSBuilder3
 			RSSFile.WriteLine("<channel>");
 			RSSFile.WriteLine("");
 			RSSFile.WriteLine("<generator>piclens publisher win "+ "1.0.12" +"</generator>");
-			RSSFile.WriteLine("<title>"+title_+"</title>");
-			RSSFile.WriteLine("<link>"+link_+"</link>");
-			RSSFile.WriteLine("<description>"+description_+"</description>");
+			RSSFile.WriteLine("<title>"+HttpUtility.HtmlEncode(title_)+"</title>");
+			RSSFile.WriteLine("<link>"+HttpUtility.HtmlEncode(link_)+"</link>");
+			RSSFile.WriteLine("<description>"+HttpUtility.HtmlEncode(description_)+"</description>");
 			RSSFile.WriteLine("");
 
             foreach (RSSFeedItem item_iterator in selectedItems_)
 			{
                 item = (RSSFeedItem)item_iterator;
 				RSSFile.WriteLine("\t<item>");
-                RSSFile.WriteLine("\t\t<title>"+item.title()+"</title>");
-                RSSFile.WriteLine("\t\t<link>"+item.fullUrl()+"</link>");
+                RSSFile.WriteLine("\t\t<title>"+HttpUtility.HtmlEncode(item.title())+"</title>");
+                RSSFile.WriteLine("\t\t<link>"+HttpUtility.HtmlEncode(item.fullUrl())+"</link>");
                 RSSFile.WriteLine("\t\t<guid>" + item.uuid() + "</guid>");
                 // EscapeUriString percent-encodes characters such as spaces, e.g. "my pic.jpg"
                 // becomes "my%20pic.jpg".
-                RSSFile.WriteLine("\t\t<media:thumbnail url=\"" + Uri.EscapeUriString(item.thumbUrl()) + "\" />");
+                RSSFile.WriteLine("\t\t<media:thumbnail url=\"" + HttpUtility.HtmlEncode(Uri.EscapeUriString(item.thumbUrl())) + "\" />");
 				// For an existing feed with a known absolute location, that location is used, with
 				// the MIME type taken from the thumbnail file name. Otherwise the full URL is used
-				// with the type taken from the title. An unrecognized extension gives an empty
-				// type.
+				// with the type taken from it. An unrecognized extension gives an empty type.
 				if ((!isNew)&&(item.absoluteLocal()!=""))
-                    RSSFile.WriteLine("\t\t<media:content url=\"" + Uri.EscapeUriString(item.absoluteLocal()) + "\" type=\""+GetImageType(Path.GetFileName(item.thumbUrl()))+"\" />");
+                    RSSFile.WriteLine("\t\t<media:content url=\"" + HttpUtility.HtmlEncode(Uri.EscapeUriString(item.absoluteLocal())) + "\" type=\""+GetImageType(Path.GetFileName(item.thumbUrl()))+"\" />");
 				else
-                    RSSFile.WriteLine("\t\t<media:content url=\"" + Uri.EscapeUriString(item.fullUrl()) + "\" type=\""+GetImageType(item.title())+"\" />");
+                    RSSFile.WriteLine("\t\t<media:content url=\"" + HttpUtility.HtmlEncode(Uri.EscapeUriString(item.fullUrl())) + "\" type=\""+GetImageType(item.fullUrl())+"\" />");
 				RSSFile.WriteLine("\t</item>");
 				RSSFile.WriteLine("");
 			}
@@ -226,7 +229,7 @@ namespace MediaRSSBuilder3
             HTMLFile.WriteLine("</head>");
             HTMLFile.WriteLine("<body>");
             HTMLFile.WriteLine("\t<div id=\"pl_main\">");
-            HTMLFile.WriteLine("\t<h1>"+title_+"</h1>");
+            HTMLFile.WriteLine("\t<h1>"+HttpUtility.HtmlEncode(title_)+"</h1>");
             HTMLFile.WriteLine("\t<hr size=\"1\" style=\"color:#ccc\" />");
             HTMLFile.WriteLine("\t\t<table class=\"gallery\">");
             HTMLFile.WriteLine("\t\t<tr>");
@@ -303,7 +306,7 @@ namespace MediaRSSBuilder3
             HTMLFile.WriteLine("\t<h2>Adding PicLens Slideshows to an Existing Webpage</h2>");
             HTMLFile.WriteLine("\tPicLens Publisher creates a sample gallery and RSS Feed that's ready to go live on your website. Read this section only if you want add PicLens slideshows to an existing webpage instead of using the sample gallery.<br/><br/>To add PicLens to an existing webpage, all you need to do is borrow some of the specific code from the sample gallery.html and apply to your existing webpage. You can use any standard text or HTML editor to view the source code of gallery.html and photos.rss.<br/>");
             HTMLFile.WriteLine("\t<ol><li>Upload pl_images, pl_thumbs, and photos.rss to your website</li><br/><br/><li>In your existing webpage, include the RSS feed by adding a &lt;link&gt; tag inside the &lt;head&gt; section of your HTML page:<br/><br/><code>&lt;head&gt;<br>");
-            HTMLFile.WriteLine("\t&nbsp;&nbsp;&nbsp;&nbsp;&lt;title&gt;" + title_ + "&lt;/title&gt;<br>&nbsp;&nbsp;&nbsp;&nbsp;<b>&lt;link id=\"gallery\" rel=\"alternate\" href=\"photos.rss\" type=\"application/rss+xml\"></b><br>&lt;/head&gt;</code><br /> <br/>");
+            HTMLFile.WriteLine("\t&nbsp;&nbsp;&nbsp;&nbsp;&lt;title&gt;" + HttpUtility.HtmlEncode(title_) + "&lt;/title&gt;<br>&nbsp;&nbsp;&nbsp;&nbsp;<b>&lt;link id=\"gallery\" rel=\"alternate\" href=\"photos.rss\" type=\"application/rss+xml\"></b><br>&lt;/head&gt;</code><br /> <br/>");
             HTMLFile.WriteLine("\t<li>Include in your existing HTML webpage one or more of the images in your feed. PicLens will automatically detect and match your photos on the feed to that on your HTML page in the following two ways:<ul><li>The URL specified in &lt;a href=\"...\"&gt; matches the &lt;link&gt; attribute of the corresponding item in the RSS feed<li>Media Binding Format is used to directly reference the corresponding RSS item. The example gallery.html uses MBF to bind the thumbnails below to their counterparts in <b>photos.rss</b>.<br/><br/></ul><li>Place the javascript below into your HTML webpage, which activates PicLens Lite<br/><br/>");
             HTMLFile.WriteLine("\t<code>&lt;a href=\"javascript:PicLensLite.start();\"&gt;Start Slide Show with PicLens Lite&lt;img src=\"http://lite.piclens.com/images/PicLensButton.png\" alt=\"PicLens\" width=\"16\" height=\"12\" border=\"0\" align=\"absmiddle\"&gt;</a></li>&lt;/a&gt;</code>");
 

@@ -1,6 +1,7 @@
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Xml;
 using MediaRSSBuilder3;
 using Xunit;
 
@@ -16,7 +17,7 @@ public class MainFormTests
 			FeedTests.Photo(photos, "two.png", 50, 40, ImageFormat.Png),
 			FeedTests.Photo(photos, "three.gif", 30, 30, ImageFormat.Gif) });
 		form.photoList_.SetItemChecked(2, false);
-		form.titleBox_.Text = "My trip";
+		form.titleBox_.Text = "My trip & more";
 		form.linkBox_.Text = "http://example.com/trip";
 		form.descriptionBox_.Text = "Photos of the trip";
 
@@ -25,7 +26,9 @@ public class MainFormTests
 		Assert.Equal(new[] { "one.jpg_thumb.jpg", "two.png_thumb.jpg" }, Sorted(Path.Combine(output, "pl_thumbs")));
 		Assert.Equal(new[] { "one.jpg.jpg", "two.png.png" }, Sorted(Path.Combine(output, "pl_images")));
 		string rss = File.ReadAllText(Path.Combine(output, "photos.rss"));
-		Assert.Contains("<title>My trip</title>", rss);
+		XmlDocument feed = new XmlDocument();
+		feed.LoadXml(rss);
+		Assert.Equal("My trip & more", feed.SelectSingleNode("/rss/channel/title").InnerText);
 		Assert.Contains("<link>http://example.com/trip</link>", rss);
 		Assert.Contains("<description>Photos of the trip</description>", rss);
 		Assert.Equal(2, Regex.Matches(rss, "<item>").Count);
