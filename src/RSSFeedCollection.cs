@@ -66,8 +66,6 @@ namespace MediaRSSBuilder3
 			p.Value=1;
 			p.Step=1;
 
-			RSSFeedItem item;
-
 			// GetTempPath ends with a backslash, so this is the "_mrss" folder inside the temp
 			// folder.
 			string mainPath=Path.GetTempPath()+"_mrss";
@@ -91,10 +89,8 @@ namespace MediaRSSBuilder3
 			catch(Exception){return false;}
 
 			/* loop through selected files */
-            foreach (RSSFeedItem item_iterator in selectedItems_)
+            foreach (RSSFeedItem item in selectedItems_)
             {
-                item = (RSSFeedItem)item_iterator;
-
 				PictureBox pbox=new PictureBox();
 				Image pic=Image.FromFile(item.localPath());			
 				// The box starts at the photo's size. Its size after ResizeImageProportional
@@ -159,7 +155,6 @@ namespace MediaRSSBuilder3
 		/// </summary>
 		public bool CreateRSSFile(string path,bool isNew)
 		{
-			RSSFeedItem item;
 			StreamWriter RSSFile=new StreamWriter(path+"\\photos.rss");
 			if (RSSFile==null){return false;}				
 
@@ -173,9 +168,8 @@ namespace MediaRSSBuilder3
 			RSSFile.WriteLine("<description>"+HttpUtility.HtmlEncode(description_)+"</description>");
 			RSSFile.WriteLine("");
 
-            foreach (RSSFeedItem item_iterator in selectedItems_)
+            foreach (RSSFeedItem item in selectedItems_)
 			{
-                item = (RSSFeedItem)item_iterator;
 				RSSFile.WriteLine("\t<item>");
                 RSSFile.WriteLine("\t\t<title>"+HttpUtility.HtmlEncode(item.title())+"</title>");
                 RSSFile.WriteLine("\t\t<link>"+HttpUtility.HtmlEncode(item.fullUrl())+"</link>");
@@ -203,7 +197,6 @@ namespace MediaRSSBuilder3
 
         public bool CreateHTMLFile(string path)
         {
-            RSSFeedItem item;
             // The page links photos.rss by a relative path, so gallery.html must be uploaded next
             // to it.
             StreamWriter HTMLFile = new StreamWriter(path + "\\gallery.html");
@@ -234,7 +227,7 @@ namespace MediaRSSBuilder3
             HTMLFile.WriteLine("\t\t<table class=\"gallery\">");
             HTMLFile.WriteLine("\t\t<tr>");
             int count = 0;
-            foreach (RSSFeedItem item_iterator in selectedItems_)
+            foreach (RSSFeedItem item in selectedItems_)
             {
                 // Five thumbnails per row: a new row opens before the 6th, 11th and later items.
                 // 12 items give rows of 5, 5 and 2. No items gives one empty row.
@@ -242,7 +235,6 @@ namespace MediaRSSBuilder3
                 {
                     HTMLFile.WriteLine("\t\t</tr><tr>");
                 }
-                item = (RSSFeedItem)item_iterator;
                 HTMLFile.WriteLine("\t\t\t<td><a href=\"" + Uri.EscapeUriString(item.fullUrl()) + "\">");
                 HTMLFile.WriteLine("\t\t\t\t<img src=\"" + Uri.EscapeUriString(item.thumbUrl()) + "\">");
                 // This hidden span ties the thumbnail to the feed item whose guid is the same
