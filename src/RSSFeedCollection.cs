@@ -119,28 +119,28 @@ namespace MediaRSSBuilder3
 					// The copy is re-encoded in the format its extension names, keeping the
 					// extension as written. For example, "b.PNG" titled "sunset" becomes
 					// Images\sunset.PNG. Other extensions get no copy.
-					Bitmap bx=new Bitmap(pic);
+					Bitmap copy=new Bitmap(pic);
 					
 					string oldEx=Path.GetExtension(item.localPath());
 					switch (oldEx.ToUpper())
 					{					
 						case ".JPG":
 						case ".JPEG":
-							bx.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Jpeg);
+							copy.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Jpeg);
 							break;
 						case ".GIF":
-							bx.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Gif);
+							copy.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Gif);
 							break;
 						case ".PNG":
-							bx.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Png);
+							copy.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Png);
 							break;
 						case ".BMP":
-							bx.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Bmp);
+							copy.Save(Path.Combine(mainPath,"Images",item.title()+Path.GetExtension(item.localPath())),System.Drawing.Imaging.ImageFormat.Bmp);
 							break;
                         default:
                             break;
 					}
-					bx.Dispose();
+					copy.Dispose();
 				}
 				bmp.Dispose();
 				pic.Dispose();
@@ -332,9 +332,9 @@ namespace MediaRSSBuilder3
             }
         }
 
-        protected virtual void Dispose(bool e)
+        protected virtual void Dispose(bool disposing)
         {
-            if (e)
+            if (disposing)
             {
             }
         }

@@ -32,12 +32,12 @@ namespace MediaRSSBuilder3
 		/// <summary>
 		/// The copy takes the title, URLs and local path, but absoluteLocal starts empty again.
 		/// </summary>
-		public RSSFeedItem(RSSFeedItem i2)
+		public RSSFeedItem(RSSFeedItem other)
 		{
-			title_=i2.title_;
-			thumbUrl_=i2.thumbUrl_;
-			fullUrl_=i2.fullUrl_;
-			localPath_=i2.localPath_;
+			title_=other.title_;
+			thumbUrl_=other.thumbUrl_;
+			fullUrl_=other.fullUrl_;
+			localPath_=other.localPath_;
 			absoluteLocal_="";
 		}
 
@@ -68,9 +68,9 @@ namespace MediaRSSBuilder3
 			return title_;
 		}
 
-        protected virtual void Dispose(bool e)
+        protected virtual void Dispose(bool disposing)
         {
-            if (e)
+            if (disposing)
             {
             }
         }
