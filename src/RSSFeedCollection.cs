@@ -162,7 +162,7 @@ namespace MediaRSSBuilder3
             RSSFile.WriteLine("<rss version=\"2.0\" xmlns:media=\"http://search.yahoo.com/mrss\">");
 			RSSFile.WriteLine("<channel>");
 			RSSFile.WriteLine("");
-			RSSFile.WriteLine("<generator>piclens publisher win "+ "1.0.12" +"</generator>");
+			RSSFile.WriteLine("<generator>piclens publisher win 1.0.12</generator>");
 			RSSFile.WriteLine("<title>"+HttpUtility.HtmlEncode(title_)+"</title>");
 			RSSFile.WriteLine("<link>"+HttpUtility.HtmlEncode(link_)+"</link>");
 			RSSFile.WriteLine("<description>"+HttpUtility.HtmlEncode(description_)+"</description>");
